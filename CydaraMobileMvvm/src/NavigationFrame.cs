@@ -322,13 +322,13 @@ namespace Cydara.Mobile.Mvvm
         {
             // Platforms other than iOS and Android always use a normal push.
             var pushType = Device.OS == TargetPlatform.iOS ? oniOS :
-                           Device.OS == TargetPlatform.Android ? onAndroid : PushType.Normal;
+                           Device.OS == TargetPlatform.Android ? onAndroid : PushType.Push;
 
-            if (pushType == PushType.Modal)
+            if (pushType == PushType.PushAsModal)
             {
                 return PushAsModalAsync<T>(arguments);
             }
-            else if (pushType == PushType.ModalNavigationPage)
+            else if (pushType == PushType.Modal)
             {
                 return PushModalAsync<T>(arguments);
             }
@@ -345,15 +345,15 @@ namespace Cydara.Mobile.Mvvm
         {
             // Platforms other than iOS and Android always use a normal pop.
             var pushType = Device.OS == TargetPlatform.iOS ? oniOS :
-                           Device.OS == TargetPlatform.Android ? onAndroid : PushType.Normal;
+                           Device.OS == TargetPlatform.Android ? onAndroid : PushType.Push;
 
-            // Modal and Normal both pushed onto a navigation stack, so both are undone by
-            // PopAsync; only ModalNavigationPage was pushed onto the modal stack.
-            if (pushType == PushType.Modal || pushType == PushType.Normal)
+            // PushAsModal and Push both pushed onto a navigation stack, so both are undone by
+            // PopAsync; only Modal was pushed onto the modal stack.
+            if (pushType == PushType.PushAsModal || pushType == PushType.Push)
             {
                 return PopAsync(isAnimated, returnValues);
             }
-            else if (pushType == PushType.ModalNavigationPage)
+            else if (pushType == PushType.Modal)
             {
                 return PopModalAsync(isAnimated, returnValues);
             }

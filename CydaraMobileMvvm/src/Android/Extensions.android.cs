@@ -1,6 +1,6 @@
+using System;
 using Android.App;
 using Android.Content;
-using Android.Graphics.Drawables;
 using Android.Views;
 
 namespace Cydara.Mobile.Mvvm.Android
@@ -16,5 +16,12 @@ namespace Cydara.Mobile.Mvvm.Android
             dialog.Show();
         }
 
+        /// <summary>
+        /// Runs the action when there is one.
+        /// </summary>
+        public static void TryInvoke(this Action action)
+        {
+            action?.Invoke();
+        }
     }
 }
