@@ -48,7 +48,7 @@ namespace Xamarin.Forms
 
             public Ticker CreateTicker() => throw new NotSupportedException();
 
-            public Assembly[] GetAssemblies() => throw new NotSupportedException();
+            public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
 
             public string GetHash(string input) => throw new NotSupportedException();
 

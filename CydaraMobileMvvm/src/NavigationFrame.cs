@@ -41,8 +41,8 @@ namespace Cydara.Mobile.Mvvm
         {
             get
             {
-                // GetTopMostNavigationPage only ever returns a NavigationPage, so the first branch
-                // gives the visible page's model.
+                // GetTopMostNavigationPage returns a NavigationPage, whose visible page gives the
+                // model, unless a bare tabbed or master-detail modal holds none; then it is the model.
                 var top = GetTopMostNavigationPage();
 
                 object value = null;
@@ -221,11 +221,12 @@ namespace Cydara.Mobile.Mvvm
             var modalStack = RootPage.Navigation.ModalStack;
 
             Page poppedPage = null;
-            // When the top modal is a NavigationPage, popping happens inside that modal, so the
-            // modal stays open and only its inner page is removed.
-            if (modalStack.Count > 0 && modalStack.Last() is NavigationPage)
+            // When the top modal is or holds a NavigationPage (its selected tab or detail page),
+            // popping happens inside that modal, so the modal stays open and only its inner page
+            // is removed.
+            var lastModal = modalStack.Count > 0 ? this.GetTopMostNavigationPage() as NavigationPage : null;
+            if (lastModal != null)
             {
-                var lastModal = modalStack.Last() as NavigationPage;
                 poppedPage = await lastModal.PopAsync(isAnimated);
             }
             else
@@ -522,9 +523,11 @@ namespace Cydara.Mobile.Mvvm
         }
 
         /// <summary>
-        /// Returns the NavigationPage that new pages are pushed onto. A modal NavigationPage takes
-        /// precedence; otherwise the root, the selected tab or the detail page is used. Throws if
-        /// none of these is a NavigationPage, and returns null only before Init.
+        /// Returns the NavigationPage that new pages are pushed onto. A modal NavigationPage, or the
+        /// selected tab or detail page of a bare modal, takes precedence; a bare modal whose tab or
+        /// detail page is no NavigationPage is returned itself. Otherwise the root, the selected
+        /// tab or the detail page is used. Throws if none of these is a NavigationPage, and
+        /// returns null only before Init.
         /// </summary>
         private Page GetTopMostNavigationPage()
         {
@@ -535,11 +538,21 @@ namespace Cydara.Mobile.Mvvm
             }
 
 #pragma warning disable SA1009 // ClosingParenthesisMustBeSpacedCorrectly
-            NavigationPage result = null;
+            Page result = null;
             var modalStack = RootPage.Navigation.ModalStack;
             if (modalStack.Count > 0 && modalStack.Last() is NavigationPage)
             {
                 result = modalStack.Last() as NavigationPage;
+            }
+            else if (modalStack.Count > 0 && modalStack.Last() is TabbedPage)
+            {
+                var tabbed = modalStack.Last() as TabbedPage;
+                result = tabbed.CurrentPage as NavigationPage ?? (Page)tabbed;
+            }
+            else if (modalStack.Count > 0 && modalStack.Last() is MasterDetailPage)
+            {
+                var masterDetail = modalStack.Last() as MasterDetailPage;
+                result = masterDetail.Detail as NavigationPage ?? (Page)masterDetail;
             }
             else if (RootPage is NavigationPage)
             {

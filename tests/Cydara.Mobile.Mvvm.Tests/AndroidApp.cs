@@ -85,6 +85,10 @@ namespace Cydara.Mobile.Mvvm.Tests
     {
     }
 
+    public class TabsPageModel : TestPageModel, ICydaraTappedPageModel
+    {
+    }
+
     [RegisterViewModel(typeof(FirstPageModel))]
     public class FirstPage : ContentPage
     {
@@ -103,5 +107,14 @@ namespace Cydara.Mobile.Mvvm.Tests
     [RegisterViewModel(typeof(TappedPageModel))]
     public class PlainPageForTappedModel : ContentPage
     {
+    }
+
+    [RegisterViewModel(typeof(TabsPageModel))]
+    public class TabsPage : TabbedPage
+    {
+        public TabsPage()
+        {
+            this.Children.Add(new NavigationPage(new ContentPage()));
+        }
     }
 }

@@ -80,6 +80,18 @@ namespace Cydara.Mobile.Mvvm.Tests
             await frame.PopAsync();
             Assert.Same(second, Assert.Single(frame.ModalStack));
             Assert.Equal(typeof(ThirdPageModel), ((TestPageModel)second).ReturnedFrom);
+
+            // A bare tabbed modal is the current model, and pushes and pops land in its tab.
+            await frame.PopModalAsync();
+            await frame.PushModalAsync<TabsPageModel>();
+            var tabs = Assert.IsType<TabsPageModel>(frame.CurrentPageModel);
+            await frame.PushAsync<ThirdPageModel>();
+            Assert.Equal(2, ((TabsPage)tabs.CurrentPage).CurrentPage.Navigation.NavigationStack.Count);
+            await frame.PopTopAsync();
+            Assert.Same(tabs, frame.CurrentPageModel);
+            await frame.PopTopAsync();
+            Assert.Empty(frame.ModalStack);
+            Assert.Equal(new[] { first }, frame.NavigationStack);
         }
 
         [Fact]
