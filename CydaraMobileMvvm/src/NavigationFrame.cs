@@ -405,25 +405,29 @@ namespace Cydara.Mobile.Mvvm
         {
             var viewModel = this.ResolvePageModel<T>();
 
-            // The anchor page is found by model equality, and the new page must be registered for
-            // its model type.
-            var beforePage = this.RootPage.Navigation.NavigationStack.FirstOrDefault(n =>
+            // The anchor page is found by model equality on the root stack, else on the topmost
+            // one, and the new page must be registered for its model type.
+            var navigation = this.RootPage.Navigation.NavigationStack.Any(n => n.BindingContext.Equals(before))
+                ? this.RootPage.Navigation : this.GetTopMostNavigationPage().Navigation;
+            var beforePage = navigation.NavigationStack.FirstOrDefault(n =>
                             n.BindingContext.Equals(before));
 
             var page = CreatePageForViewModel(viewModel, arguments);
-            RootPage.Navigation.InsertPageBefore(page, beforePage);
+            navigation.InsertPageBefore(page, beforePage);
         }
 
         public void Remove<T>(T viewModel)
             where T : CydaraBasePageModel
         {
-            // The page is found by the model it is bound to, then unregistered from that model
-            // before being removed from the stack.
-            var page = this.RootPage.Navigation.NavigationStack.FirstOrDefault(n =>
+            // The page is found by the model it is bound to, on the root stack, else on the
+            // topmost one, then unregistered from that model before being removed from the stack.
+            var navigation = this.RootPage.Navigation.NavigationStack.Any(n => n.BindingContext.Equals(viewModel))
+                ? this.RootPage.Navigation : this.GetTopMostNavigationPage().Navigation;
+            var page = navigation.NavigationStack.FirstOrDefault(n =>
                 n.BindingContext.Equals(viewModel));
 
             DeconstructViewModelForPage(page, viewModel);
-            RootPage.Navigation.RemovePage(page);
+            navigation.RemovePage(page);
         }
 
         private Task PushAsync<T>(bool asModal, Dictionary<string, object> arguments)
