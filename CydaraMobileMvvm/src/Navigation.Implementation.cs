@@ -60,10 +60,10 @@ namespace Cydara.Mobile.Mvvm
             return CurrentNavigation.Init<T>();
         }
 
-        public Xamarin.Forms.Page InitRootPage<T>(T instace) where T : CydaraBasePageModel
+        public Xamarin.Forms.Page InitRootPage<T>(T instance) where T : CydaraBasePageModel
         {
             CurrentNavigation = new NavigationFrame();
-            return CurrentNavigation.Init<T>(instace);
+            return CurrentNavigation.Init<T>(instance);
         }
 
         public Page CreateContainer(CydaraBasePageModel rootPageModel)

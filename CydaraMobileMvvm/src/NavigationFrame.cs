@@ -30,7 +30,7 @@ namespace Cydara.Mobile.Mvvm
 
         static NavigationFrame()
         {
-            RegisterDepencancies();
+            RegisterDependencies();
         }
 
         public NavigationFrame()
@@ -118,15 +118,15 @@ namespace Cydara.Mobile.Mvvm
         /// later are not registered. A registration on a non-Page type, or two pages for one view
         /// model type, throws and stops the type from initialising.
         /// </summary>
-        public static void RegisterDepencancies()
+        public static void RegisterDependencies()
         {
             var assemblies = AppDomain.CurrentDomain.GetAssemblies();
             var types = assemblies.SelectMany(a => a.DefinedTypes);
-            var pageModelsWithRegisterAttribute = types.Select(t => new Tuple<TypeInfo, RegisterViewModelAttribute>(t, t.GetCustomAttribute<RegisterViewModelAttribute>()))
+            var typesWithRegisterAttribute = types.Select(t => new Tuple<TypeInfo, RegisterViewModelAttribute>(t, t.GetCustomAttribute<RegisterViewModelAttribute>()))
                                                  .Where(p => p.Item2 != null).ToList();
 
 #pragma warning disable SA1008 // OpeningParenthesisMustBeSpacedCorrectly
-            foreach (var register in pageModelsWithRegisterAttribute)
+            foreach (var register in typesWithRegisterAttribute)
             {
                 if (!typeof(Page).GetTypeInfo().IsAssignableFrom(register.Item1))
                 {

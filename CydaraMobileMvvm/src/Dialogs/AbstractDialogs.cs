@@ -125,27 +125,27 @@ namespace Cydara.Mobile.Mvvm.Dialogs
             bool isDeterministic,
             Action onCancel)
         {
-            var x = this.CreateDialogInstance();
-            x.Title = title;
-            x.IsDeterministic = isDeterministic;
+            var dialog = this.CreateDialogInstance();
+            dialog.Title = title;
+            dialog.IsDeterministic = isDeterministic;
 
             // Cancelling is enabled only when a callback exists, and the cancel text is set only
             // in that case.
             if (onCancel != null)
             {
-                x.SetCancelable(true);
-                x.SetCancel(onCancel, cancelText ?? DefaultCancelText);
+                dialog.SetCancelable(true);
+                dialog.SetCancel(onCancel, cancelText ?? DefaultCancelText);
             }
             else
             {
-                x.SetCancelable(false);
+                dialog.SetCancelable(false);
             }
 
             // With autoShow false the caller owns showing the dialog.
             if (autoShow)
-                x.Show();
+                dialog.Show();
 
-            return x;
+            return dialog;
         }
     }
 }
