@@ -76,7 +76,7 @@ namespace Cydara.Mobile.Mvvm
             // their container page.
             if (internalContainer != null)
             {
-                return (container as IViewModelNavigationInternal).ContainerPage;
+                return internalContainer.ContainerPage;
             }
             else
             {

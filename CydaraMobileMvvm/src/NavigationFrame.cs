@@ -287,7 +287,7 @@ namespace Cydara.Mobile.Mvvm
             Page navPage = null;
             if (RootPage is NavigationPage)
             {
-                navPage = RootPage as NavigationPage;
+                navPage = RootPage;
             }
             else if (RootPage is TabbedPage)
             {
@@ -454,7 +454,7 @@ namespace Cydara.Mobile.Mvvm
                     throw new System.ArgumentException("Trying to create a Page for an unrecognized view model type. Did you forget to use the RegisterViewModel attribute?");
                 }
 
-                Page page = (Page)Activator.CreateInstance(ViewModelTypeToPageType[viewModel.GetType()]);
+                Page page = (Page)Activator.CreateInstance(pageType);
                 page.BindingContext = viewModel;
 
                 // The model receives its frame and page before Init, so Init can already navigate
@@ -521,9 +521,7 @@ namespace Cydara.Mobile.Mvvm
         private CydaraBasePageModel ResolvePageModel<T>()
             where T : CydaraBasePageModel
         {
-            var viewModel = CydaraIOC.Container.Resolve<T>();
-
-            return viewModel;
+            return CydaraIOC.Container.Resolve<T>();
         }
 
         /// <summary>
@@ -546,7 +544,7 @@ namespace Cydara.Mobile.Mvvm
             var modalStack = RootPage.Navigation.ModalStack;
             if (modalStack.Count > 0 && modalStack.Last() is NavigationPage)
             {
-                result = modalStack.Last() as NavigationPage;
+                result = modalStack.Last();
             }
             else if (modalStack.Count > 0 && modalStack.Last() is TabbedPage)
             {
@@ -560,7 +558,7 @@ namespace Cydara.Mobile.Mvvm
             }
             else if (RootPage is NavigationPage)
             {
-                result = RootPage as NavigationPage;
+                result = RootPage;
             }
             else if (RootPage is TabbedPage)
             {

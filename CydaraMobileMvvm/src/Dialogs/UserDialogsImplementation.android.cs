@@ -145,7 +145,7 @@ namespace Cydara.Mobile.Mvvm.Dialogs
             {
                 // Alert reads the current activity again at tap time, not at the time the toast
                 // was shown.
-                dialogs.Alert(description, title, "Ok", null);
+                dialogs.Alert(description, title, DefaultOkText, null);
             }
         }
     }
